@@ -76,4 +76,21 @@ namespace Obsalin
             LastUpdate = DateTime.UtcNow;
         }
     }
+
+    public class LeadTarget { }
+
+    public class Lead
+    {
+        public string Id { get; set; }
+        public string Title { get; set; }
+        public string Url { get; set; }
+        public string Name { get; set; }
+        public string Phone { get; set; }
+    }
+
+    public class Log
+    {
+        public DateTime Time { get; set; }
+        public string Message { get; set; }
+    }
 }

@@ -86,6 +86,25 @@ public partial class FrmOlxJoSetting : UIEditForm
         if (SdhInit) SetFilterPhoneInitial();
     }
 
+    private void Cfg_TextChanged(object sender, EventArgs e)
+    {
+        if (SdhInit == false) return;
+        AppSettings Cfg = Session.Cfg;
+        Cfg.Username = Username.Text;
+        Cfg.IntervalListMin = Number(IntervalListMin, Cfg.IntervalListMin);
+        Cfg.IntervalListMax = Number(IntervalListMax, Cfg.IntervalListMax);
+        Cfg.IntervalNextPageMin = Number(IntervalNextPageMin, Cfg.IntervalNextPageMin);
+        Cfg.IntervalNextPageMax = Number(IntervalNextPageMax, Cfg.IntervalNextPageMax);
+        Cfg.IntervalDetailMin = Number(IntervalDetailMin, Cfg.IntervalDetailMin);
+        Cfg.IntervalDetailMax = Number(IntervalDetailMax, Cfg.IntervalDetailMax);
+        Cfg.FilterUrls = FilterUrls.Text;
+    }
+
+    private static int Number(UITextBox Box, int Old)
+    {
+        return int.TryParse(Box.Text, out int Value) ? Value : Old;
+    }
+
 
     public void SetCfg(AppSettings cfg)
     {
