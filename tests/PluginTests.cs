@@ -106,6 +106,7 @@ public class PluginTests : IClassFixture<Olx>
 		Assert.Equal("ahmad", Field(form, "Username").Text);
 		Assert.Equal("{962}7XXXXXXXX", Field(form, "PhoneFormat").Text);
 		Assert.Equal("ID102", Field(form, "FilterUrls").Text);
+		Assert.NotEqual(Field(form, "LblIntervalDetail").Text, Field(form, "LblIntervalList").Text);
 		Field(form, "FilterPhoneInitial").Text = "77\n79";
 		Assert.StartsWith("96277xxx\n96279xxx", Field(form, "FilterPhoneInitialInfo").Text);
 		Field(form, "IntervalDetailMax").Text = "9";

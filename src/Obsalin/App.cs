@@ -24,7 +24,7 @@ public class CT
 
 	public string Options = "Options", Filters = "Filters", Login = "Login", Username = "Username",
 		Password = "Password", IsSaveOnlyHasPhone = "Save only users with a phone", Interval = "Intervals",
-		GetDetail = "Get detail", NextPage = "Next page", Seconds = "seconds",
+		GetList = "Get list", GetDetail = "Get detail", NextPage = "Next page", Seconds = "seconds",
 		FilterBlockedUrls = "Blocked URLs, one a line", ResetDefault = "Reset to default",
 		PhoneInitial = "Allowed initials, one a line.";
 }

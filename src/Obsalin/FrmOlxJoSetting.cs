@@ -138,7 +138,7 @@ public partial class FrmOlxJoSetting : UIEditForm
         LblOptions.Text = Lang.Options;
         IsSaveOnlyHasPhone.Text = Lang.IsSaveOnlyHasPhone;
         LblInterval.Text = Lang.Interval;
-        LblIntervalList.Text = Lang.GetDetail;
+        LblIntervalList.Text = Lang.GetList;
         LblIntervalNextPage.Text = Lang.NextPage;
         LblIntervalDetail.Text = Lang.GetDetail;
         LblSecond1.Text = Lang.Seconds;
