@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Sunny.UI;
-using Obsalin;
 
 namespace Obsalin
 {
