@@ -46,7 +46,7 @@ namespace Obsalin
             BtnReset = new UISymbolButton { Location = new Point(10, 490), Width = 160 };
             Controls.AddRange(new Control[] { Tab1, BtnReset });
             ClientSize = new Size(500, 525);
-            Load += FrmInstagramSetting_Load;
+            Load += FrmOlxJoSetting_Load;
             PhoneFormat.SelectedIndexChanged += PhoneFormat_SelectedIndexChanged;
             BtnReset.Click += BtnReset_Click;
             IsSaveOnlyHasPhone.CheckedChanged += IsSaveOnlyHasPhone_CheckedChanged;

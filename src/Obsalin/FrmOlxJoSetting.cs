@@ -64,7 +64,7 @@ public partial class FrmOlxJoSetting : UIEditForm
         if (SdhInit) SetFilterPhoneInitial();
     }
 
-    private void FrmInstagramSetting_Load(object sender, EventArgs e)
+    private void FrmOlxJoSetting_Load(object sender, EventArgs e)
     {
         SetCfg(Session.Cfg);
         SdhInit = true;
