@@ -3,7 +3,6 @@
  * ResetCount all act on the working window.
  */
 using System.Threading.Tasks;
-using System.Windows.Forms;
 
 namespace Obsalin
 {
@@ -24,10 +23,8 @@ namespace Obsalin
 
 		public string Name()
 		{
-			string code = Account.Code;
-			int num2 = 214363251;
 			// The code and id are joined by the string SERT yields for this key.
-			return code + global::Module1.SERT("\uEC5A", num2) + Account.Id;
+			return Account.Code + global::Module1.SERT("\uEC5A", 214363251) + Account.Id;
 		}
 
 		public FrmTemplate PluginForm()
@@ -37,7 +34,7 @@ namespace Obsalin
 
 		public void Stop()
 		{
-			((Form)FrmPlugin).Close();
+			FrmPlugin.Close();
 		}
 
 		public void ResetCount()
