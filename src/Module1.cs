@@ -6,18 +6,16 @@ using System.Text;
 
 internal class Module1
 {
-	public static string SERT(string e, int n)
+	public static string SERT(string text, int key)
 	{
 		if (System.Reflection.Assembly.GetExecutingAssembly().FullName != System.Reflection.Assembly.GetCallingAssembly().FullName)
 		{
 			return null;
 		}
 		StringBuilder s = new StringBuilder();
-		string x = e;
-		for (int @as = 0; @as < x.Length; @as++)
+		for (int i = 0; i < text.Length; i++)
 		{
-			char @by = x[@as];
-			s.Append((char)(@by ^ n));
+			s.Append((char)(text[i] ^ key));
 		}
 		return s.ToString();
 	}
