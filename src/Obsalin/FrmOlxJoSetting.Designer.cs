@@ -35,9 +35,9 @@ namespace Obsalin
             FilterPhoneInitial = Add(new UITextBox { Multiline = true, Size = new Size(80, 110) }, 160, 190);
             FilterPhoneInitialInfo = Add(new UILabel { Size = new Size(210, 110) }, 250, 190);
             LblInterval = Label(10, 315);
-            (LblIntervalList, IntervalListMin, uiLabel11, IntervalListMax, LblSecond1) = Row(345);
-            (LblIntervalNextPage, IntervalNextPageMin, uiLabel7, IntervalNextPageMax, LblSecond2) = Row(375);
-            (LblIntervalDetail, IntervalDetailMin, uiLabel1, IntervalDetailMax, LblSecond3) = Row(405);
+            (LblIntervalList, IntervalListMin, LblDash1, IntervalListMax, LblSecond1) = Row(345);
+            (LblIntervalNextPage, IntervalNextPageMin, LblDash2, IntervalNextPageMax, LblSecond2) = Row(375);
+            (LblIntervalDetail, IntervalDetailMin, LblDash3, IntervalDetailMax, LblSecond3) = Row(405);
             LblFilterUrls = new UILabel { Location = new Point(10, 13), AutoSize = true };
             FilterUrls = new UITextBox { Location = new Point(10, 40), Size = new Size(450, 380), Multiline = true, ScrollBars = ScrollBars.Vertical };
             TabFilters.Controls.AddRange(new Control[] { LblFilterUrls, FilterUrls });
